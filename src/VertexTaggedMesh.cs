@@ -53,7 +53,7 @@ namespace VertexTaggedMeshProcessor
                 break;
 
               case VertexElementUsage.TextureCoordinate:
-                if (element.UsageIndex != 0) continue;
+                if (element.UsageIndex != 0) goto default;
                 vertices[i].TextureCoordinate.X = binaryReader.ReadSingle();
                 vertices[i].TextureCoordinate.Y = binaryReader.ReadSingle();
                 break;

@@ -17,6 +17,7 @@ public class VertexTaggedMeshTests
       var mesh = new MeshContent { Indices = { m, 1, 0 } };
       mesh.Channels.Add((VertexElementUsage.Position, 0, new[] { new Vector3(m, 2, 3), new Vector3(4, 5, 6) }));
       mesh.Channels.Add((VertexElementUsage.Color, 0, new[] { Color.Red, Color.Blue }));
+      mesh.Channels.Add((VertexElementUsage.TextureCoordinate, 1, new[] { new Vector2(7, 8), new Vector2(9, 10) }));
       mesh.Channels.Add((VertexElementUsage.Normal, 0, new[] { new Vector3(11, 12, 13), new Vector3(14, 15, 16) }));
       mesh.Channels.Add((VertexElementUsage.TextureCoordinate, 0, new[] { new Vector2(17, 18), new Vector2(19, 20) }));
       root.Children.Add(mesh);
