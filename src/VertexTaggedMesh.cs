@@ -61,7 +61,7 @@ namespace VertexTaggedMeshProcessor
               // Unused elements are read and discarded only to advance the reader; a Color is four
               // bytes.
               default:
-                Console.WriteLine(element.VertexElementFormat.ToString());
+                Console.WriteLine(element.VertexElementFormat);
                 switch (element.VertexElementFormat)
                 {
                   case VertexElementFormat.Color:
