@@ -19,9 +19,9 @@ namespace VertexTaggedMeshProcessor
     {
       // Base processing runs first so the vertex and index buffers exist in their final packed
       // form before they are read back.
-      ModelContent m = base.Process(input, context);
+      ModelContent model = base.Process(input, context);
 
-      foreach (var mesh in m.Meshes)
+      foreach (var mesh in model.Meshes)
       {
         MemoryStream stream = new MemoryStream(mesh.VertexBuffer.VertexData);
         BinaryReader binaryReader = new BinaryReader(stream);
@@ -87,7 +87,7 @@ namespace VertexTaggedMeshProcessor
         // Tag carries the copied geometry into the compiled model for runtime use.
         mesh.Tag = new ModelVertexData(vertices, indices);
       }
-      return m;
+      return model;
     }
   }
 }
